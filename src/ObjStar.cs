@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class ObjStar : ObjBase
+{
+	public override bool CanTouch()
+	{
+		return true;
+	}
+
+	public void Collect()
+	{
+		if (Game.Instance)
+		{
+			Game.Instance.CollectStar();
+		}
+
+		DisableObj();
+	}
+}
