@@ -3,6 +3,7 @@ using UnityEngine;
 public class GameCamera : MonoBehaviour
 {
 	public Vector3 m_cameraOffset = Vector3.zero;
+	private Vector3 m_startPosition = Vector3.zero;
 
 	public static GameCamera Instance { get; set; }
 	public Transform CurrentTransform { get; set; }
@@ -19,6 +20,7 @@ public class GameCamera : MonoBehaviour
 		GameCamera.Instance = this;
 
 		CurrentTransform = transform;
+		m_startPosition = transform.position;
 	}
 
 
@@ -29,7 +31,7 @@ public class GameCamera : MonoBehaviour
 
 		if(Player.Instance)
 		{
-			transform.position = new Vector3(transform.position.x + m_cameraOffset.x, transform.position.y + m_cameraOffset.y, Player.Instance.transform.position.z + m_cameraOffset.z);
+			transform.position = new Vector3(m_startPosition.x + m_cameraOffset.x, m_startPosition.y + m_cameraOffset.y, Player.Instance.transform.position.z + m_cameraOffset.z);
 		}
 	}
 }

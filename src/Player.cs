@@ -128,7 +128,6 @@ public class Player : MonoBehaviour
                 Vector3 lp = m_mousePosObj.transform.localPosition;
 
                 int cubeLevel = Game.Instance.GetCubeLevel(PlayerStat.ROTA);
-                cubeLevel = m_cubeLevelTest;
 
                 lp.y -= cubeLevel * 1f;
                 m_mousePosObj.transform.localPosition = lp;
@@ -329,7 +328,10 @@ public class Player : MonoBehaviour
     public void SetPlayerStat(PlayerStat a_stat, int a_level = -1)
     {
         int level = Game.Instance.GetCubeLevel(a_stat);
-        level = m_cubeLevelTest;
+        if (a_level >= 0)
+        {
+            level = a_level;
+        }
 
         bool modifiedScale = false;
         bool modifiedScaleSphere = false;

@@ -115,6 +115,9 @@ public class GameTests : IDisposable
 		Assert.Equal(-2.5f, cube.position.x, 3);
 
 		Assert.Equal(player.position.z - 10, GameCamera.Instance.transform.position.z, 3);
+		GameCamera.Instance.m_cameraOffset = new Vector3(1, 0, -10);
+		Host.RunFrames(5);
+		Assert.Equal(1, GameCamera.Instance.transform.position.x, 3);
 		Assert.Equal(Mathf.FloorToInt(player.position.z).ToString(), UIInGameMenu.Instance.m_distanceText.text);
 		Assert.Equal(2, Game.Instance.m_level);
 	}
@@ -181,10 +184,10 @@ public class GameTests : IDisposable
 	{
 		Play();
 		ObjStar star = Object.FindObjectsOfType<ObjStar>()[0];
-		star.SetPosition(MagiSphere.Instance.transform.position + new Vector3(3, 0, 0));
-		Host.RunFrames(10);
+		star.SetPosition(MagiSphere.Instance.transform.position + new Vector3(1.4f, 0, 0));
+		Host.RunFrames(2);
 
-		Assert.True(star.transform.position.x - MagiSphere.Instance.transform.position.x < 2.8f);
+		Assert.True(star.transform.position.x - MagiSphere.Instance.transform.position.x < 1.35f);
 	}
 
 	[Fact]
@@ -238,21 +241,24 @@ public class GameTests : IDisposable
 	[Fact]
 	public void EachSavedCubeTypeTakesEffectAtStart()
 	{
+		EncryptedPlayerPrefs.SetInt("GREEN_LEVEL_NUM", 3);
 		Host.LoadScene(1);
 		Host.RunFrames(1);
 		Assert.Equal("green", Player.Instance.m_renderer.material.GetTexture("_MainTex").name);
-		Assert.Equal(9, Player.Instance.m_interactiveSphere.localScale.x);
+		Assert.Equal(4, Player.Instance.m_interactiveSphere.localScale.x);
 		Assert.True(Player.Instance.m_interactiveSphere.gameObject.activeSelf);
 
 		Player blue = StartRunAs(Player.PlayerStat.BLUE);
-		Assert.Equal(0.6f, blue.transform.localScale.x, 3);
+		Assert.Equal(0.95f, blue.transform.localScale.x, 3);
+		blue.SetPlayerStat(Player.PlayerStat.BLUE, 2);
+		Assert.Equal(0.9f, blue.transform.localScale.x, 3);
 		Assert.Equal(1, blue.m_pfxFlames.startColor.b);
 		Assert.False(blue.m_interactiveSphere.gameObject.activeSelf);
 		Assert.Equal(Player.PlayerStat.BLUE, Game.Instance.GetPlayerStat());
 
 		StartRunAs(Player.PlayerStat.FAST);
-		Assert.Equal(60 + 8 * 0.15f, Game.Instance.m_speed, 3);
-		Assert.Equal(-8, StartRunAs(Player.PlayerStat.ROTA).m_mousePosObj.localPosition.y);
+		Assert.Equal(60 + 0.15f, Game.Instance.m_speed, 3);
+		Assert.Equal(-1, StartRunAs(Player.PlayerStat.ROTA).m_mousePosObj.localPosition.y);
 		Assert.Equal("black", StartRunAs(Player.PlayerStat.BLAK).m_renderer.material.GetTexture("_MainTex").name);
 
 		Assert.Equal("BLUE PULL FAST AGILE BLAK", string.Join(" ", Enum.GetValues<Player.PlayerStat>().Select(Player.GetCubeName)));
