@@ -249,21 +249,21 @@ public class Game : MonoBehaviour
 			}
 
 			// grab list of objects that are not active
-			List<Stage> m_stagePrefabsTmp = new List<Stage>();
+			List<Stage> stagePrefabsTmp = new List<Stage>();
 			
 			int index = 0;
 			while (index < m_stagePrefabsSpawnPool.Count)
 			{
-				m_stagePrefabsTmp.Add(m_stagePrefabsSpawnPool[index]);
+				stagePrefabsTmp.Add(m_stagePrefabsSpawnPool[index]);
 				index++;
 			}
 			
-			int sIndex = m_stagePrefabsTmp.Count-1;
+			int sIndex = stagePrefabsTmp.Count-1;
 			while (sIndex >= 0)
 			{
-				if (m_stagePrefabsTmp[sIndex].IsObjActive)
+				if (stagePrefabsTmp[sIndex].IsObjActive)
 				{
-					m_stagePrefabsTmp.RemoveAt(sIndex);
+					stagePrefabsTmp.RemoveAt(sIndex);
 				}
 				
 				sIndex--;
@@ -271,19 +271,19 @@ public class Game : MonoBehaviour
 			
 			// now we have a list of inactive objects we can spawn without getting repeated objects
 			int objIndex = 0;
-			objIndex = Random.Range(0, m_stagePrefabsTmp.Count);
+			objIndex = Random.Range(0, stagePrefabsTmp.Count);
 			
 			bool foundIndex = false;
 			int failSafeCount = 0;
 			
-			while (!foundIndex && m_stagePrefabsTmp.Count > 0)
+			while (!foundIndex && stagePrefabsTmp.Count > 0)
 			{
 				foundIndex = true;
 				
 				// check if this random object stage was the same as one of the previous stages, if so find another
 				for (int oIndex=0; oIndex<m_stagePrefabsPrevSpawned.Length; oIndex++)
 				{
-					if(m_stagePrefabsTmp[objIndex] == m_stagePrefabsPrevSpawned[oIndex])
+					if(stagePrefabsTmp[objIndex] == m_stagePrefabsPrevSpawned[oIndex])
 					{
 						foundIndex = false;
 						break;
@@ -293,12 +293,12 @@ public class Game : MonoBehaviour
 				// if its a repeated environment then remove it from the pool and find another for now
 				if (!foundIndex)
 				{
-					m_stagePrefabsTmp.Remove(m_stagePrefabsTmp[objIndex]);
-					objIndex = Random.Range(0, m_stagePrefabsTmp.Count);
+					stagePrefabsTmp.Remove(stagePrefabsTmp[objIndex]);
+					objIndex = Random.Range(0, stagePrefabsTmp.Count);
 				}
 
 				failSafeCount++;
-				if (failSafeCount >= m_stagePrefabsTmp.Count)
+				if (failSafeCount >= stagePrefabsTmp.Count)
 				{
 					foundIndex = true;
 				}
@@ -307,19 +307,19 @@ public class Game : MonoBehaviour
 			}
 			
 			// spawn a used object stage
-			if (m_stagePrefabsTmp.Count > 0)
+			if (stagePrefabsTmp.Count > 0)
 			{
 				// store recently spawned obj stages
-				m_stagePrefabsPrevSpawned[m_stagePrefabsPrevSpawnedIndex] = m_stagePrefabsTmp[objIndex];
+				m_stagePrefabsPrevSpawned[m_stagePrefabsPrevSpawnedIndex] = stagePrefabsTmp[objIndex];
 				m_stagePrefabsPrevSpawnedIndex++;
 				if (m_stagePrefabsPrevSpawnedIndex >= m_stagePrefabsPrevSpawned.Length)
 				{
 					m_stagePrefabsPrevSpawnedIndex = 0;
 				}
 				
-				if (m_stagePrefabsTmp[objIndex].m_minWaitDistIn > -1)
+				if (stagePrefabsTmp[objIndex].m_minWaitDistIn > -1)
 				{
-					distIn = m_stagePrefabsTmp[objIndex].m_minWaitDistIn;
+					distIn = stagePrefabsTmp[objIndex].m_minWaitDistIn;
 				}
 				
 				// wait before spawning
@@ -332,7 +332,7 @@ public class Game : MonoBehaviour
 				}
 				
 				// spawn the stage
-				m_lastUsedGameStage = m_stagePrefabsTmp[objIndex];
+				m_lastUsedGameStage = stagePrefabsTmp[objIndex];
 				m_lastUsedGameStage.SetPosition(m_spawnPos.position);
 				m_lastUsedGameStage.EnableObj();
 				
@@ -340,7 +340,7 @@ public class Game : MonoBehaviour
 			}
 			
 			// clear and wait before starting over
-			m_stagePrefabsTmp.Clear();
+			stagePrefabsTmp.Clear();
 			yield return null;	// wait
 		}
 		
