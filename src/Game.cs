@@ -270,8 +270,7 @@ public class Game : MonoBehaviour
 			}
 			
 			// now we have a list of inactive objects we can spawn without getting repeated objects
-			int objIndex = 0;
-			objIndex = Random.Range(0, stagePrefabsTmp.Count);
+			int objIndex = Random.Range(0, stagePrefabsTmp.Count);
 			
 			bool foundIndex = false;
 			int failSafeCount = 0;
@@ -415,9 +414,7 @@ public class Game : MonoBehaviour
 	
 	public void IncStars(int a_incVal)
 	{
-		int starCount = GetStars() + a_incVal;
-		
-		this.StarScore = starCount;
+		this.StarScore = GetStars() + a_incVal;
 	}
 	
 	public void DecStars(int a_decVal)
