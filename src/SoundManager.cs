@@ -60,8 +60,7 @@ public class SoundManager : MonoBehaviour
         }
 
         GameObject backgroundMusicObj = new GameObject("BackgroundMusic");
-        AudioSource backgroundMusicSrc = backgroundMusicObj.AddComponent<AudioSource>();
-        m_backgroundMusicSource = backgroundMusicSrc;
+        m_backgroundMusicSource = backgroundMusicObj.AddComponent<AudioSource>();
         m_backgroundMusicSource.ignoreListenerPause = true;
         m_backgroundMusicSource.loop = true;
         m_backgroundMusicSource.clip = null;
@@ -71,8 +70,7 @@ public class SoundManager : MonoBehaviour
 
 
         GameObject audioSource1Obj = new GameObject("AudioSource1");
-        AudioSource audioSource1Src = audioSource1Obj.AddComponent<AudioSource>();
-        m_audioSource1 = audioSource1Src;
+        m_audioSource1 = audioSource1Obj.AddComponent<AudioSource>();
         m_audioSource1.ignoreListenerPause = true;
         m_audioSource1.loop = false;
         m_audioSource1.clip = null;
@@ -205,7 +203,7 @@ public class SoundManager : MonoBehaviour
                 m_globalSoundsPool[m_globalSoundIndex].volume = m_soundFXVolume * a_volume;
                 m_globalSoundsPool[m_globalSoundIndex].Play();
 
-                m_globalSoundIndex = (m_globalSoundIndex + 1) % (m_globalSoundsPoolSize);
+                m_globalSoundIndex = (m_globalSoundIndex + 1) % m_globalSoundsPoolSize;
             }
         }
     }
@@ -386,7 +384,7 @@ public class SoundManager : MonoBehaviour
 
     public AudioClip GetLRU(List<AudioClip> clips)
     {
-        AudioClip clip = clips[Random.Range(0, Mathf.Max(1, (int)(((float)clips.Count) * 0.5f)))];
+        AudioClip clip = clips[Random.Range(0, Mathf.Max(1, (int)(clips.Count * 0.5f)))];
         clips.Remove(clip);
         clips.Add(clip);
 
