@@ -8,7 +8,7 @@ using Object = UnityEngine.Object;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// One test a job of ../shared/jobs.md, through the scenes of example/ as the player drives them.
+// Tests of what the game does, through the scenes of example/ as the player drives them.
 public class GameTests : IDisposable
 {
 	readonly TextWriter m_console = Console.Out;
