@@ -47,7 +47,7 @@ public static class Scenes
 		stage.m_minWaitDistIn = stage.m_minWaitDistOut = stage.m_length = 20;
 		Make("CharacterSpawn", stage.transform, new Vector3(1.2f, 0, 10), Vector3.one).AddComponent<StageSpawnContainer>().m_objType = Stage.ObjBaseTypes.CHARACTER_1;
 		Make("StarSpawn", stage.transform, new Vector3(-1.2f, 0, 5), Vector3.one).AddComponent<StageSpawnContainer>().m_objType = Stage.ObjBaseTypes.STAR;
-		Box("StagePassed", stage.transform, new Vector3(0, 0, 20), new Vector3(20, 4, 0.2f), true).AddComponent<StagePassed>();
+		Box("StagePassed", stage.transform, new Vector3(0, 0, stage.m_length), new Vector3(20, 4, 0.2f), true).AddComponent<StagePassed>();
 		stage.gameObject.SetActive(false);
 		GameObject character = Box("Character", null, Vector3.zero, Vector3.one, false);
 		character.AddComponent<ObjBase>();
@@ -94,7 +94,7 @@ public static class Scenes
 		// three ground pieces 100 long, each with a trigger across its near end
 		Ground ground = new GameObject("Ground").AddComponent<Ground>();
 		ground.m_groundObjs = new Transform[3];
-		for (int i = 0; i < 3; i++)
+		for (int i = 0; i < ground.m_groundObjs.Length; i++)
 		{
 			GameObject piece = Box("GroundPiece" + i, ground.transform, new Vector3(0, -1, 40 + 100 * i), new Vector3(20, 1, 100), false);
 			piece.AddComponent<Renderer>();
